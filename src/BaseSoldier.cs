@@ -50,9 +50,7 @@ public class BaseSoldier : MonoBehaviour
         if (RigidBody.velocity.sqrMagnitude > MinSpeedForRotationUpdate * MinSpeedForRotationUpdate)
         {
             Vector2 vel = RigidBody.velocity;
-            // The 180 degrees matches a sprite drawn facing -x, which is the launch direction in
-            // Activate.
-            float angle = Mathf.Atan2(vel.y, vel.x) * Mathf.Rad2Deg + 180;
+            float angle = Mathf.Atan2(vel.y, vel.x) * Mathf.Rad2Deg;
             Quaternion bodyRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
             LastFrameBodyRotation = Quaternion.Lerp(LastFrameBodyRotation, bodyRotation, BodyRotationRate);

@@ -89,6 +89,10 @@ public class GameCycleManager : MonoBehaviour
                 
                 break;
 
+            case State.NextLevel:
+                OnContinueButtonPressed();
+                break;
+
             default:
                 Debug.Log("GameCycleManager.SetState -> State is invalid (" + newState + ")");
                 CurrentState = State.Invalid;
