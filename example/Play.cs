@@ -87,8 +87,8 @@ public static class Play
                 Host.Click(button);
                 break;
             case "hit" when words.Length == 3 || words.Length == 4:
-                GameObject target = Host.SceneObjects().FirstOrDefault(o => o.activeInHierarchy && o.name == words[1]);
-                if (target == null)
+                GameObject target = Find(words[1]);
+                if (target == null || !target.activeInHierarchy)
                 {
                     return "unknown name: " + line;
                 }

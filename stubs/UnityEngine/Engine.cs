@@ -256,7 +256,6 @@ namespace UnityEditor
         /// </summary>
         public static bool isPlaying
         {
-            get { return UnityEngine.Host.Running; }
             set { UnityEngine.Host.Running &= value; }
         }
     }

@@ -123,7 +123,7 @@ namespace UnityEngine
         /// </summary>
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
-            t = Mathf.Lerp(0, 1, t);
+            t = Math.Clamp(t, 0, 1);
             float sign = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0 ? -1 : 1;
             Quaternion q = new Quaternion(
                 a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t,
