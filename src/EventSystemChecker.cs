@@ -1,7 +1,9 @@
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine;
+#if UNITY_EDITOR
 using UnityEditor;
+#endif
  
 public class EventSystemChecker : MonoBehaviour
 {

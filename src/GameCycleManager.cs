@@ -90,8 +90,9 @@ public class GameCycleManager : MonoBehaviour
                 break;
 
             case State.NextLevel:
+                // The win screen stays current, so its buttons still work if no next level loads.
                 OnContinueButtonPressed();
-                break;
+                return;
 
             default:
                 Debug.Log("GameCycleManager.SetState -> State is invalid (" + newState + ")");

@@ -32,6 +32,7 @@ public class InventoryItemButton : MonoBehaviour
         {
             return;
         }
+        LastItemCountValue = count;
 
         // A negative count hides the slot. Zero keeps it visible but disabled.
         if (count < 0)

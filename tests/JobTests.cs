@@ -212,6 +212,8 @@ public class JobTests
         Launch();
         Run("hit Saw 10 5", "key Space", "frames 2");
         Assert.StartsWith("scene 1 Intro ui=Intro", Play.Status());
+        Run("press Next", "frames 1", "press Go", "frames 30", "hit SawA 10 3", "hit SawB 10 3", "key Space", "frames 2", "press Retry", "frames 1");
+        Assert.StartsWith("scene 1 Placement", Play.Status());
     }
 
     [Fact]

@@ -246,17 +246,3 @@ namespace UnityEngine.SceneManagement
         }
     }
 }
-
-namespace UnityEditor
-{
-    public static class EditorApplication
-    {
-        /// <summary>
-        /// False ends the run.
-        /// </summary>
-        public static bool isPlaying
-        {
-            set { UnityEngine.Host.Running &= value; }
-        }
-    }
-}
