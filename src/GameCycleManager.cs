@@ -53,7 +53,7 @@ public class GameCycleManager : MonoBehaviour
 
     private void Update()
     {
-        SoldierCounter.SetSolderCount(_levelConfig.GetCurrentNonDeadSoldierCount());
+        SoldierCounter.SetSoldierCount(_levelConfig.GetCurrentNonDeadSoldierCount());
         KillLimitCounter.SetKillCount(_levelConfig.GetCurrentKillLimitCount());
     }
 

@@ -87,7 +87,7 @@ public class LevelConfig : MonoBehaviour
         /// A piece that is not in the placed list is ignored, so returning the same piece twice
         /// changes nothing.
         /// </summary>
-        public void ReturnPlacabledItem(ConstructableItemBase item)
+        public void ReturnPlaceableItem(ConstructableItemBase item)
         {
             if (!_placedItems.Contains(item))
             {
@@ -259,7 +259,7 @@ public class LevelConfig : MonoBehaviour
             }
             else if (Input.GetMouseButtonDown(1))
             {
-                InventoryItems[item.InventoryItemIndex].ReturnPlacabledItem(item);
+                InventoryItems[item.InventoryItemIndex].ReturnPlaceableItem(item);
                 placed = true;
             }
 

@@ -44,7 +44,7 @@ public class SoldierCounter : MonoBehaviour
     /// <summary>
     /// Setting an equal value is ignored. Values show as four digits, e.g. 12 becomes "0012".
     /// </summary>
-    public static void SetSolderCount(int count)
+    public static void SetSoldierCount(int count)
     {
         if (_currentSoldierCount != count)
         {

@@ -307,8 +307,8 @@ public class JobTests
     {
         LevelConfig.ConstructableInventoryItemDetails blocks = Object.FindObjectOfType<LevelConfig>().InventoryItems[0];
         ConstructableItemBase piece = blocks.GetPlaceableItem();
-        blocks.ReturnPlacabledItem(piece);
-        blocks.ReturnPlacabledItem(piece);
+        blocks.ReturnPlaceableItem(piece);
+        blocks.ReturnPlaceableItem(piece);
         Assert.Contains("items=02,", Play.Status());
     }
 
