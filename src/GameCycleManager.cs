@@ -140,9 +140,9 @@ public class GameCycleManager : MonoBehaviour
     {
         if(CurrentState == State.OutroFail || CurrentState == State.OutroWin)
         {
-            int nextSceneIndex = SceneManager.GetActiveScene().buildIndex;
+            int sceneIndex = SceneManager.GetActiveScene().buildIndex;
 
-            SceneManager.LoadScene(nextSceneIndex);
+            SceneManager.LoadScene(sceneIndex);
 
             StopAllCoroutines();
         }
@@ -175,11 +175,11 @@ public class GameCycleManager : MonoBehaviour
         Time.timeScale = 0.0f;
         UserInterfaceController.Instance.SetState(UserInterfaceController.State.Intro);
      
-        int introStrings = _levelConfig.IntroText.Length;
+        int introStringCount = _levelConfig.IntroText.Length;
        
-        if (_levelConfig.IntroText.Length > 0)
+        if (introStringCount > 0)
         {
-            for (int i = 0; i < introStrings; ++i)
+            for (int i = 0; i < introStringCount; ++i)
             {
                 UserInterfaceController.Instance.SetIntroText(_levelConfig.IntroText[i]);
              
@@ -191,7 +191,7 @@ public class GameCycleManager : MonoBehaviour
                 }
                 nextButtonPressed = false;
             }
-        };
+        }
         // With no intro text, the intro moves to placement after a single frame.
         yield return null;
 
@@ -240,9 +240,9 @@ public class GameCycleManager : MonoBehaviour
             yield return null;
         }
         yield return null;
-        int nextSceneIndex = SceneManager.GetActiveScene().buildIndex;
+        int sceneIndex = SceneManager.GetActiveScene().buildIndex;
 
-        SceneManager.LoadScene(nextSceneIndex);
+        SceneManager.LoadScene(sceneIndex);
 
         StopAllCoroutines();
     }
