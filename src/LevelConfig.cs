@@ -46,7 +46,7 @@ public class LevelConfig : MonoBehaviour
                 ConstructableItemBase newItem = newItemObj.GetComponent<ConstructableItemBase>();
                 // The index lets a piece find its own inventory entry again when it is returned.
                 newItem.InventoryItemIndex = inventoryItemIndex;
-                _unplacedItems.Add(newItemObj.GetComponent<ConstructableItemBase>());
+                _unplacedItems.Add(newItem);
             }
 
             // Needs UserInterfaceController.Instance already set, which its Awake does before any
@@ -147,10 +147,10 @@ public class LevelConfig : MonoBehaviour
             // callbacks.
             _objectives[i].CompleteCallBack += ObjectiveComplete;
 
-            ObjectiveSoldierKillCounter tmp = _objectives[i].GetComponent<ObjectiveSoldierKillCounter>();
-            if (tmp != null)
+            ObjectiveSoldierKillCounter killCounter = _objectives[i].GetComponent<ObjectiveSoldierKillCounter>();
+            if (killCounter != null)
             {
-                objectivesSoldierKillCounters.Add(tmp);
+                objectivesSoldierKillCounters.Add(killCounter);
             }
         }
         _objectivesSoldierKillCounters = objectivesSoldierKillCounters.ToArray();
