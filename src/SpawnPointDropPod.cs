@@ -45,18 +45,18 @@ public class SpawnPointDropPod : SpawnPointBase
         int index = 0;
         int lengthSpawnPositions = SpawnPositions.Length;
 
-        float rate = Time.time;
+        float nextSpawnTime = Time.time;
 
         while (RemainingSoldiers > 0)
         {
             // Catches up on every spawn the frame time has passed: with SpawnRate 0.01 and a 0.05
             // s frame, about five soldiers come out in one frame, each due 0.01 s after the last.
-            while (rate <= Time.time)
+            while (nextSpawnTime <= Time.time)
             {
-                BaseSoldier s =  SpawnSoldier();
-                s.transform.position = SpawnPositions[index].position;
-                s.Activate(SpawnPositions[index].position, SpawnPositions[index].rotation, LaunchVelocity);
-                rate += SpawnRate;
+                BaseSoldier soldier = SpawnSoldier();
+                soldier.transform.position = SpawnPositions[index].position;
+                soldier.Activate(SpawnPositions[index].position, SpawnPositions[index].rotation, LaunchVelocity);
+                nextSpawnTime += SpawnRate;
                 // Wraps round the exit points, so with three exits soldiers leave from 0, 1, 2, 0,
                 // and so on.
                 index = (index + 1) % lengthSpawnPositions;
